@@ -1,3 +1,4 @@
+using UnityAtoms;
 using UnityEngine;
 
 /* @desc Exit trigger point for players to use to switch scenes when going through it

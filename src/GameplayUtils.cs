@@ -26,7 +26,7 @@ public static class GameplayUtils
 	}
 
     // return a random item from the given array
-    public static T GetRandom<T>(T[] array) where T : class
+    public static T GetRandom<T>(this T[] array) where T : class
     {
         if(array == null || array.Length == 0) { return null; }
 

@@ -1,3 +1,4 @@
+using UnityAtoms;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -90,7 +91,7 @@ public class Main : MonoBehaviour
         }
 
         AudioManager.Instance.PlayTitle();
-        Fader.Instance.FadeIn();
+        Fader.Instance.FadeIn(_transitionFadeTime);
 
         // Restore time settings
         RestoreSettings();
@@ -158,6 +159,11 @@ public class Main : MonoBehaviour
     {
         _loadedScene = scene;
         _loadedSceneIndex = _loadedScene.buildIndex;
+        // A transition faded the screen out before loading, so it fades back in now.
+        if (_isLoading)
+        {
+            Fader.Instance.FadeIn(_transitionFadeTime);
+        }
         // _isLoading is cleared here, once the new scene has loaded, which lets exit points
         // trigger again.
         _isLoading = false;

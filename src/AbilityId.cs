@@ -1,0 +1,5 @@
+/* @desc Abilities the player can unlock (the argument of EventManager.onPlayerAbilityUnlock); none is named yet
+ */
+public enum AbilityId
+{
+}

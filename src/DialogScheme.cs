@@ -1,0 +1,9 @@
+/* @desc How DialogData picks its next line
+ */
+public enum DialogScheme
+{
+    Random,
+    SequenceRepeat,
+    SequenceOnce,
+    StageIndex
+}
