@@ -16,7 +16,7 @@ namespace UnityEngine
         internal sealed class SceneData
         {
             public int buildIndex;
-            public string path, name;
+            public string name;
             public bool building;
         }
 
@@ -38,7 +38,7 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts; logged and passed over, as Unity does.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        internal static SceneData CreationScene => s_buildingAsset ? null : s_building ?? s_scenes.FirstOrDefault();
+        internal static SceneData CreationScene => s_buildingAsset ? null : s_building ?? ActiveScene;
         internal static IReadOnlyList<SceneData> Scenes => s_scenes;
 
         // ---- host ----
@@ -50,8 +50,9 @@ namespace UnityEngine
             s_objects.Clear(); s_scenes.Clear(); s_buildScenes.Clear(); s_coroutines.Clear();
             s_destroyQueue.Clear(); s_sceneOperations.Clear(); s_contacts.Clear(); Exceptions.Clear();
             LeanTween.cancelAll(); Input.Reset(); Physics2D.Reset(); SceneManager.ClearListeners();
-            Time.timeScale = 1; Time.time = Time.unscaledTime = 0; Time.frameCount = 0; s_fixedTimeLeft = 0;
+            Time.timeScale = 1; Time.time = 0; Time.frameCount = 0; s_fixedTimeLeft = 0;
             Application.persistentDataPath = persistentDataPath;
+            PlayerPrefs.Reload();
         }
 
         /// <summary>Adds the next scene of the build; its builder makes the scene's objects and wires their fields.</summary>
@@ -91,20 +92,15 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start, fixed steps on scaled time, Update, coroutines, tweens, LateUpdate,
-        /// end of frame, then destroys and scene loads.</summary>
+        /// end of frame, Start of what became live, then destroys and scene loads.</summary>
         public static void Frame(float seconds = 1f / 60)
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = seconds;
-            Time.unscaledTime += seconds;
             float delta = Time.deltaTime = seconds * Time.timeScale;
             Time.time += delta;
             Input.BeginFrame();
-
-            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
-            {
-                if (b.enabled && IsLive(b.gameObject)) { b.started = true; Send(b, "Start"); }
-            }
+            RunStarts();
 
             s_fixedTimeLeft += delta;
             while (Time.fixedDeltaTime > 0 && s_fixedTimeLeft >= Time.fixedDeltaTime)
@@ -126,6 +122,8 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             RunCoroutines(true);
             Input.EndFrame();
+            // Scripts that became live during the frame start now, before their first Update.
+            RunStarts();
 
             while (s_destroyQueue.Count > 0)
             {
@@ -267,7 +265,7 @@ namespace UnityEngine
             var copies = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(source, null, copies);
             copy.name = source.name + "(Clone)";
-            copy.m_Scene = s_scenes.FirstOrDefault();
+            copy.m_Scene = ActiveScene;
             foreach (KeyValuePair<Object, Object> pair in copies)
             {
                 if (pair.Key is Component c && !(c is Transform)) { CopyFields(c, pair.Value, c.GetType(), copies); }
@@ -341,6 +339,14 @@ namespace UnityEngine
         }
 
         // ---- messages ----
+
+        static void RunStarts()
+        {
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
+            {
+                if (b.enabled && IsLive(b.gameObject)) { b.started = true; Send(b, "Start"); }
+            }
+        }
 
         static void Broadcast(string message)
         {
@@ -441,8 +447,6 @@ namespace UnityEngine
                 {
                     case WaitForSeconds _: return Time.time >= c.resumeAt;
                     case WaitUntil until: return until.predicate();
-                    case AsyncOperation op: return op.isDone;
-                    case Coroutine inner: return inner.done;
                     default: return true;
                 }
             }
@@ -465,7 +469,7 @@ namespace UnityEngine
             {
                 if (mode == LoadSceneMode.Single) { s_scenes.ToList().ForEach(UnloadNow); }
                 var (path, build) = s_buildScenes[buildIndex];
-                var scene = new SceneData { buildIndex = buildIndex, path = path, name = Path.GetFileNameWithoutExtension(path), building = true };
+                var scene = new SceneData { buildIndex = buildIndex, name = Path.GetFileNameWithoutExtension(path), building = true };
                 s_scenes.Add(scene);
                 s_building = scene;
                 try { build(); }

@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         protected override Vector2 Size => size;
     }
 
@@ -82,7 +82,6 @@ namespace UnityEngine
     {
         public Collision2D(Collider2D collider) => this.collider = collider;
         public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics2D

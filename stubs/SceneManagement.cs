@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex => data?.buildIndex ?? -1;
         public string name => data?.name;
-        public string path => data?.path;
-        public bool isLoaded => data != null && Engine.Scenes.Contains(data);
     }
 
     public static class SceneManager

@@ -11,7 +11,8 @@ public class CombatTests : GameTest
         StartRun();
         Run("touch Enemy Player", "wait 0.1");
         Assert.Contains("HP: 4/5", Run("look"));
-        Run("untouch Enemy Player");
+        Run("wait 0.25", "untouch Enemy Player");
+        Assert.Contains("HP: 3/5", Run("look"));
 
         BaseEnemyActor enemy = Find<BaseEnemyActor>("Enemy");
         Run("touch Sword Enemy");
@@ -57,7 +58,7 @@ public class CombatTests : GameTest
     public void DoobersFloatTheirTextUpThenFadeAndAreReused()
     {
         StartRun();
-        TextDooberManager.Instance.ThrowDoober("+5", new Vector3(1, 1), Color.yellow);
+        TextDooberManager.Instance.ThrowDoober("+5", new Vector3(1, 1), new Color(1, 1, 0));
         Run("wait 0.2");
         TextDoober doober = Find<TextDoober>("Doober(Clone)");
         Assert.Equal("+5", Shown("DooberText"));

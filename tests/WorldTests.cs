@@ -73,11 +73,11 @@ public class WorldTests : GameTest
     {
         StartRun();
         Transform star = GameObject.Find("Star").transform;
-        Vector3 starRight = star.right;
+        Vector3 turned = Quaternion.Euler(0, 0, 45) * star.right;
         Run("wait 0.5");
-        Assert.Equal(Mathf.Sqrt(0.5f), Vector3.Dot(starRight, star.right), 2);
+        Assert.InRange((turned - star.right).magnitude, 0, 0.02f);
         Assert.InRange(GameObject.Find("Gem").transform.localPosition.y, 0, 0.1f);
-        Assert.InRange(Vector3.Distance(GameObject.Find("Rock").transform.localPosition, new Vector3(14, 0)), 0, 0.1f);
+        Assert.InRange((GameObject.Find("Rock").transform.localPosition - new Vector3(14, 0)).magnitude, 0, 0.1f);
         Assert.True(GameObject.Find("Statue").transform.forward.x < -0.9f);
     }
 
