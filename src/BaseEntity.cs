@@ -151,7 +151,7 @@ public class BaseEntity : MonoBehaviour {
   }
 
   public void Flicker(float time) {
-    if (_sprite == null || !gameObject.activeInHierarchy) {
+    if (_sprite == null) {
       return;
     }
 
