@@ -104,9 +104,8 @@ public class AudioManager : MonoBehaviour
                 return;
             }
         }
-        // The ambient volume is scaled by the sfx setting, not the music setting, and Play scales
-        // it once more by _globalSfxVolume.
-        Play(_ambientBgmSource, clip, volume * _globalSfxVolume);
+        // Play scales the ambient volume by the sfx setting, not the music setting.
+        Play(_ambientBgmSource, clip, volume);
     }
 
     // @desc Play an sfx

@@ -302,7 +302,7 @@ public class BaseActor : BaseEntity {
 
     // gliding
     if (_isGrounded == false && useGravity && _stunTimer <= 0 && _canGlide && _jumpHeld && _rigidBody.velocity.y < 0) {
-      yVel = Mathf.Max(yVel, _glideMaxFallVel);
+      yVel = Mathf.Max(yVel, -_glideMaxFallVel);
     }
 
     v.y = yVel;

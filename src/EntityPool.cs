@@ -7,7 +7,7 @@ public class EntityPool : MonoBehaviour
 {
     /// <summary>
     /// The pools are keyed by prefab asset and are static, so they outlive scene loads. Destroyed
-    /// instances stay in their lists.
+    /// instances are dropped from their lists at the next Spawn.
     /// </summary>
     protected static Dictionary<GameObject, List<BaseEntity>> _entityMapping = new Dictionary<GameObject, List<BaseEntity>>();
 
@@ -35,6 +35,7 @@ public class EntityPool : MonoBehaviour
         }
         else
         {
+            instances.RemoveAll(instance => instance == null);
             // Search for next nonalive instances
             for (int i = 0; i < instances.Count; i++)
             {

@@ -27,7 +27,7 @@ public class Fader : MonoBehaviour {
   public void CrossFade(float outTime, float waitTime, float inTime, System.Action onFadeOutComplete = null, float delay = 0, System.Action onFadeInComplete = null) {
     Instance.FadeOut(outTime, delay, () => {
       onFadeOutComplete?.Invoke();
-      Instance.FadeIn(inTime, 0, onFadeInComplete);
+      Instance.FadeIn(inTime, waitTime, onFadeInComplete);
     });
   }
 

@@ -15,6 +15,7 @@ public class ScaleInUI : BaseUI
         gameObject.SetActive(true);
         if (instant)
         {
+            LeanTween.cancel(gameObject);
             transform.localScale = Vector3.one;
         }
         else

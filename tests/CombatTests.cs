@@ -108,6 +108,13 @@ public class CombatTests : GameTest
         Assert.True(third._isAlive);
         Assert.True(third.gameObject.activeSelf);
         Assert.Equal(new Vector3(3, 4), third.transform.position);
+
+        // Instances that a reload destroyed are not handed out; dead ones are reused after it too
+        third.TriggerKill();
+        Run("press R", "wait 1.5", "press Space");
+        BaseEntity fourth = EntityPool.Spawn(prefab);
+        fourth.TriggerKill();
+        Assert.Same(fourth, EntityPool.Spawn(prefab));
     }
 
     [Fact]

@@ -49,7 +49,7 @@ public class PlayerTests : GameTest
         Player._rigidBody.velocity = new Vector2(0, -5);
         Player.JumpHold(true);
         Run("wait 0.05");
-        Assert.True(Player._rigidBody.velocity.y >= -Player._glideMaxFallVel);
+        Assert.InRange(Player._rigidBody.velocity.y, -Player._glideMaxFallVel - 0.5f, -0.01f);
 
         Player.JumpHold(false);
         Player.transform.position = new Vector3(5, 2);

@@ -16,6 +16,11 @@ public class WorldTests : GameTest
 
         Assert.Contains("scenes Boot + Level", Run("touch Player ExitToLevel", "wait 1.5", "look"));
         Assert.Equal(new Vector3(20, 0), Player.transform.position);
+
+        // A cross fade holds black for its wait time before fading in
+        Fader.Instance.CrossFade(0.5f, 1, 0.5f);
+        Assert.Contains("fade 1.00", Run("wait 1", "look"));
+        Assert.Contains("fade 0.00", Run("wait 1.2", "look"));
     }
 
     [Fact]
