@@ -334,8 +334,8 @@ public class BaseActor : BaseEntity {
     _mpRegenDelayTimer = _mpRegenDelay;
   }
 
-  public virtual void SetAbility(BaseUsable ablity) {
-    _ability = ablity;
+  public virtual void SetAbility(BaseUsable ability) {
+    _ability = ability;
     if (_ability != null) {
       _ability.SetOwner(this);
     }
