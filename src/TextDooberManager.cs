@@ -22,13 +22,13 @@ public class TextDooberManager : MonoBehaviour
     }
 
     // @desc Throw a new doober with the needed properties
-    public void ThrowDoober(string txt, Vector3 pos, Color c, float _randomFactor = 0.5f, float stayTime = 0.5f)
+    public void ThrowDoober(string txt, Vector3 pos, Color c, float randomFactor = 0.5f, float stayTime = 0.5f)
     {
         TextDoober doober = EntityPool.Spawn(_dooberPrefab, pos, Quaternion.identity, transform) as TextDoober;
         doober.Display(txt, c, stayTime);
 
         // Add into random inside direction circle
-        Vector3 randomAdd = Random.insideUnitCircle * _randomFactor;
+        Vector3 randomAdd = Random.insideUnitCircle * randomFactor;
         // Folding y to be non-negative keeps the random offset from pushing text downward.
         randomAdd.y = Mathf.Abs(randomAdd.y);
         // A pooled doober can carry velocity from its last use, because the impulse is added to
